@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using Hotkeys.Forms;
 using Hotkeys.Tools.Builder.UI.Forms;
 
 namespace Hotkeys.Tools.Builder

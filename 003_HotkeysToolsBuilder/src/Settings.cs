@@ -15,9 +15,9 @@ namespace Hotkeys.Tools.Builder
 		private System.Drawing.Size lastMainWindowSize;	// The size of the last main window
 		private System.Drawing.Point lastMainWindowLocation;	// The location of the last main window
 		private System.Windows.Forms.FormWindowState lastMainWindowState; // the state of the last main window
-		private int lastFilesTabControlHeight;	// the height of the last files tab control
-		private int lastLeftPanelWidth;			// the width of the last left panel
-		private int lastTabControlHeight;		// the height of the tab control under the main window
+		private int lastFilesTabControlHeight = 218;	// the height of the last files tab control
+		private int lastLeftPanelWidth = 258;			// the width of the last left panel
+		private int lastTabControlHeight = 138;		// the height of the tab control under the main window
 
 
 		/// <summary>

@@ -290,7 +290,7 @@ namespace Hotkeys.Tools
         /// Closing saves the alarm state and the window position to config.xml in the tool's config
         /// folder, then closes the form.
         /// </summary>
-        protected override void OnKeyUp(object e)
+        protected override void OnKeyUp(System.Windows.Forms.KeyEventArgs e)
         {
             imageStack.ReleaseMemory();
             // Stopped before saving so no tick redraws from released images.

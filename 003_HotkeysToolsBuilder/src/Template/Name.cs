@@ -1,0 +1,14 @@
+using System;
+
+namespace Hotkeys.Tools
+{
+	/// <summary>
+	/// Summary description for <Name>.
+	/// </summary>
+	public class <Name>
+	{
+		public <Name>()
+		{
+		}
+	}
+}
