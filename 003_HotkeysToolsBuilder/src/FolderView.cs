@@ -239,7 +239,7 @@ namespace Hotkeys.Tools.Builder
 		private void pasteMenuItem_Click(object sender, System.EventArgs e)
 		{
 			IDataObject iData = Clipboard.GetDataObject();
-			if (iData.GetDataPresent(DataFormats.Text))
+			if (iData != null && iData.GetDataPresent(DataFormats.Text))
 			{
 				string sourcePath = (string)iData.GetData(DataFormats.Text);
 				

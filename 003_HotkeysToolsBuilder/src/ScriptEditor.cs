@@ -899,7 +899,7 @@ namespace Hotkeys.Tools.Builder
 				IDataObject dataObj;
 				dataObj = Clipboard.GetDataObject();
 				// Paste is offered only when the clipboard holds text.
-				return (dataObj.GetDataPresent(DataFormats.Text));
+				return (dataObj != null && dataObj.GetDataPresent(DataFormats.Text));
 			}
 			else if (verb == EditorVerb.Redo)
 				return syntaxHighlightingTextBox.CanRedo;

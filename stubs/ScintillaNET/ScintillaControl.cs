@@ -298,12 +298,12 @@ namespace Scintilla
 
 		private void restore(Stack from, Stack to)
 		{
+			int caret = SelectionStart;
 			to.Push(lastText);
 			restoring = true;
 			Text = (string)from.Pop();
 			restoring = false;
-			lastText = Text;
-			SelectionStart = TextLength;
+			GotoPos(caret);
 		}
 
 		protected override void OnKeyPress(KeyPressEventArgs e)
@@ -327,10 +327,13 @@ namespace Scintilla
 			}
 			base.OnTextChanged(e);
 
-			int prefix = 0;
+			// The text between the common start and end of the two texts was replaced.
+			int prefix = 0, suffix = 0;
 			while(prefix < previous.Length && prefix < text.Length && previous[prefix] == text[prefix])
 				prefix++;
-			int deleted = previous.Length - text.Length;
+			while(suffix < previous.Length - prefix && suffix < text.Length - prefix && previous[previous.Length - 1 - suffix] == text[text.Length - 1 - suffix])
+				suffix++;
+			int deleted = previous.Length - prefix - suffix;
 			if(deleted > 0 && TextDeleted != null)
 				TextDeleted(this, prefix, deleted, countLines(text) - countLines(previous));
 

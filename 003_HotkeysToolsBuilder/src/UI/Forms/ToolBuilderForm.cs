@@ -128,6 +128,10 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+
+			// Mono raises ButtonDropDown only for a button that already has a drop-down menu.
+			foreach(ToolBarButton b in new ToolBarButton[] {configureToolBarButton, initializeToolBarButton, invokeToolBarButton, closeToolBarButton})
+				b.DropDownMenu = new ContextMenu();
 		}
 
 		private enum TestTypes
