@@ -28,6 +28,7 @@ namespace Scintilla
 			AcceptsTab = true;
 			AcceptsReturn = true;
 			WordWrap = false;
+			HideSelection = false;
 			ScrollBars = ScrollBars.Both;
 		}
 

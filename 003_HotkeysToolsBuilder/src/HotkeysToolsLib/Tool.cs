@@ -40,8 +40,8 @@ namespace HotKeysLib
 		{
 			string root = Path.GetFullPath(folder).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 			string target = Path.GetFullPath(file);
-			string temporary = Path.GetTempFileName();
-			using(ZipArchive archive = new ZipArchive(File.Create(temporary), ZipArchiveMode.Create))
+			MemoryStream zip = new MemoryStream();
+			using(ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create))
 			{
 				foreach(string path in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
 				{
@@ -52,8 +52,7 @@ namespace HotKeysLib
 						input.CopyTo(output);
 				}
 			}
-			File.Copy(temporary, target, true);
-			File.Delete(temporary);
+			File.WriteAllBytes(target, zip.ToArray());
 		}
 	}
 }

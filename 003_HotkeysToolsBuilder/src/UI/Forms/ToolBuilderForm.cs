@@ -1161,8 +1161,8 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 
 			Settings.GetSettings().LastToolPath = path;
 
-			// Compiles and starts the new tool at once. changeSinceLastCompile keeps its value
-			// from before the switch.
+			// Compiles and starts the new tool at once: it has not been compiled in this session.
+			changeSinceLastCompile = true;
 			updateRemoteToolHost();
 		}
 		#endregion
@@ -1625,7 +1625,8 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 					}
 				}
 
-				stackTraceListView.TopItem.Selected = true;
+				if(stackTraceListView.Items.Count > 0)
+					stackTraceListView.Items[0].Selected = true;
 				
 				MessageBox.Show(inex.Message,"Unhandled exception",System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Error);
 			}
