@@ -1824,6 +1824,8 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 
 
 			//set up folderview's context menus
+			// The item moves from the main menu; Mono would otherwise leave it in both menus.
+			mainMenu.MenuItems.Remove(folderViewAddMenuItem);
 			folderView.ContextMenu.MenuItems.Add(0,folderViewAddMenuItem);
 			// Inserts the Add submenu and a separator at the top of the folder view's own context
 			// menu.
@@ -1954,9 +1956,9 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			{
 				try
 				{
-					string path = System.IO.Path.Combine(folderView.CurrentFolder,dialog.Input) + ".cs";
-					// Rejects names that would leave the current folder. For example "..\x"
-					// combines to a path outside it and fails this prefix check.
+					string path = System.IO.Path.GetFullPath(System.IO.Path.Combine(folderView.CurrentFolder,dialog.Input) + ".cs");
+					// Rejects names that would leave the current folder. For example "../x"
+					// resolves to a path outside it and fails this prefix check.
 					if(!path.ToLower().StartsWith(folderView.CurrentFolder.ToLower()))
 						throw new Exception(dialog.Input + " is not a valid name for a class.");
 
@@ -1986,7 +1988,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			{
 				try
 				{
-					string path = System.IO.Path.Combine(folderView.CurrentFolder,dialog.Input);
+					string path = System.IO.Path.GetFullPath(System.IO.Path.Combine(folderView.CurrentFolder,dialog.Input));
 					if(!path.ToLower().StartsWith(folderView.CurrentFolder.ToLower()))
 						throw new Exception(dialog.Input + " is not a valid name for a folder.");
 
