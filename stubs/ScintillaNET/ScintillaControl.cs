@@ -127,10 +127,20 @@ namespace Scintilla
 			set { base.SelectionStart = Math.Max(0, Math.Min(value, TextLength)); }
 		}
 
+		/// <summary>
+		/// The length of the selection; Mono's text box miscounts it across lines, so it is read
+		/// from the selected text.
+		/// </summary>
+		public new int SelectionLength
+		{
+			get { return SelectedText.Length; }
+			set { base.SelectionLength = value; }
+		}
+
 		public int SelectionEnd
 		{
-			get { return base.SelectionStart + SelectionLength; }
-			set { SelectionLength = Math.Max(0, value - base.SelectionStart); }
+			get { return SelectionStart + SelectionLength; }
+			set { SelectionLength = Math.Max(0, value - SelectionStart); }
 		}
 
 		public int CurrentPos

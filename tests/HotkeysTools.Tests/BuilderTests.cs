@@ -1,0 +1,244 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Hotkeys.Tools.Builder;
+using Hotkeys.Tools.Builder.UI.Forms;
+using HotKeysLib;
+using Xunit;
+
+namespace HotkeysTools.Tests
+{
+	public class BuilderTests : IDisposable
+	{
+		private TextWriter console = Console.Out;
+		private StringWriter output = new StringWriter();
+		private ToolBuilderForm form;
+
+		public BuilderTests()
+		{
+			form = new ToolBuilderForm();
+			// The builder's console view took the console; the tests read it instead.
+			Console.SetOut(output);
+		}
+
+		public void Dispose()
+		{
+			ToolRemoteHost host = (ToolRemoteHost)Private.Get(form, "remoteToolHost");
+			if(host != null)
+				host.Stop();
+			form.Dispose();
+			Console.SetOut(console);
+		}
+
+		private string newTool(string script)
+		{
+			string path = Path.Combine(Private.TempFolder(), "Sample");
+			Private.Call(typeof(ToolBuilderForm), "createTool", "Sample", path);
+			if(script != null)
+				File.WriteAllText(Path.Combine(path, "ToolInterface.cs"), File.ReadAllText(Path.Combine(path, "ToolInterface.cs")).Replace("Console.WriteLine(\"Hello world!\");", script));
+			Private.Call(form, "setCurrentTool", path);
+			return path;
+		}
+
+		private ITool host
+		{
+			get { return (ITool)Private.Get(form, "remoteToolHost"); }
+		}
+
+		private ListView.ListViewItemCollection tasks
+		{
+			get { return ((ListView)Private.Get(form, "tasksListView")).Items; }
+		}
+
+		[Fact]
+		public void ANewToolCompilesAndItsActionsReachIt()
+		{
+			string path = newTool(null);
+
+			Assert.True(File.Exists(Path.Combine(path, "tool.dll")));
+			Assert.Empty(tasks);
+			Assert.Equal("Sample - altator hotkeys tool builder", form.Text);
+			host.InitializeAction("HelloWorldAction", "ToolBuilder");
+			host.InvokeAction("HelloWorldAction", "ToolBuilder");
+			host.CloseAction("HelloWorldAction");
+			Assert.Contains("Initialize HelloWorldAction\nHello world!\nClose HelloWorldAction", output.ToString().Replace("\r", ""));
+		}
+
+		[Fact]
+		public void ACompileErrorLeavesTheHostIdleUntilItIsMended()
+		{
+			string path = newTool("Console.WriteLine(\"Hello world!\")");
+
+			Assert.False(File.Exists(Path.Combine(path, "tool.dll")));
+			CompilerErrorLine error = new CompilerErrorLine(tasks[0]);
+			Assert.InRange(error.Line, 46, 47);
+			Assert.Throws<InvalidOperationException>(() => host.InvokeAction("HelloWorldAction", ""));
+
+			File.WriteAllText(Path.Combine(path, "ToolInterface.cs"), File.ReadAllText(Path.Combine(path, "ToolInterface.cs")).Replace("Console.WriteLine(\"Hello world!\")", "Console.WriteLine(\"Hello world!\");"));
+			Private.Call(form, "currentEditor_OnChange", null, EventArgs.Empty);
+			Assert.True((bool)typeof(ToolBuilderForm).GetProperty("doesCurrentToolBuild", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form, null));
+			Assert.Empty(tasks);
+			host.InvokeAction("HelloWorldAction", "");
+			Assert.Contains("Hello world!", output.ToString());
+		}
+
+		private class CompilerErrorLine
+		{
+			public int Line;
+			public CompilerErrorLine(ListViewItem item)
+			{
+				Line = ((System.CodeDom.Compiler.CompilerError)item.Tag).Line;
+				Assert.Equal(Line.ToString(), item.SubItems[3].Text);
+			}
+		}
+
+		[Fact]
+		public void AnActionThatThrowsReachesTheCallerWithItsException()
+		{
+			newTool("throw new InvalidOperationException(\"Hello failed\");");
+
+			TargetInvocationException e = Assert.Throws<TargetInvocationException>(() => host.InvokeAction("HelloWorldAction", ""));
+			Assert.Equal("Hello failed", e.InnerException.Message);
+		}
+
+		[Fact]
+		public void InstallBuildsTheToolFileAndHandsItToTheHost()
+		{
+			string path = newTool(null);
+			string file = Path.Combine(Private.TempFolder(), "Sample.hktool");
+			string hotkeys = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "hotkeys.exe");
+			string installed = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Tools", "Sample.hktool");
+			File.Delete(installed);
+			ProjectSettings settings = ProjectSettings.GetSettings(path);
+			settings.LastToolFilePath = file;
+			settings.LastTargetHotkeysExe = hotkeys;
+
+			ToolBarButton install = (ToolBarButton)Private.Get(form, "installToolInHotkeysToolBarButton");
+			Private.Call(form, "toolBar_ButtonClick", null, new ToolBarButtonClickEventArgs(install));
+
+			Assert.True(File.Exists(file));
+			Assert.Contains("Successfully created tool file", output.ToString());
+			for(int i = 0; i < 100 && !File.Exists(installed); i++)
+				Thread.Sleep(100);
+			Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(installed));
+		}
+
+		[Fact]
+		public void TheBuilderReopensTheLastToolAtItsLastDocument()
+		{
+			string path = newTool(null);
+			ProjectSettings.GetSettings(path).LastDocumentPath = Path.Combine(path, "ToolInterface.cs");
+			Private.Call(form, "saveProjectSettings");
+			Settings.GetSettings().LastToolPath = path;
+			Settings.GetSettings().LastLeftPanelWidth = 222;
+
+			using(ToolBuilderForm next = new ToolBuilderForm())
+			{
+				Console.SetOut(output);
+				Private.Call(next, "ToolBuilderForm_Load", null, EventArgs.Empty);
+				FolderView folders = (FolderView)Private.Get(next, "folderView");
+				Assert.Equal(path, folders.Path);
+				Assert.Equal(Path.Combine(path, "ToolInterface.cs"), folders.SelectedPath);
+				Assert.Equal(222, ((Panel)Private.Get(next, "leftPanel")).Width);
+				((ToolRemoteHost)Private.Get(next, "remoteToolHost")).Stop();
+			}
+		}
+	}
+
+	public class EditorTests
+	{
+		[Fact]
+		public void FolderViewPastesACopyAndMovesACutItem()
+		{
+			string folder = Private.TempFolder();
+			Directory.CreateDirectory(Path.Combine(folder, "sub"));
+			foreach(string name in new[] {"a.txt", "c.txt", "sub/b.txt"})
+				File.WriteAllText(Path.Combine(folder, name), name);
+			FolderView view = new FolderView();
+			view.Path = folder;
+
+			view.SelectedPath = Path.Combine(folder, "a.txt");
+			Private.Call(view, "copyMenuItem_Click", null, EventArgs.Empty);
+			view.SelectedPath = Path.Combine(folder, "sub", "b.txt");
+			Private.Call(view, "pasteMenuItem_Click", null, EventArgs.Empty);
+			Assert.True(File.Exists(Path.Combine(folder, "a.txt")));
+			Assert.Equal("a.txt", File.ReadAllText(Path.Combine(folder, "sub", "a.txt")));
+
+			view.SelectedPath = Path.Combine(folder, "c.txt");
+			Private.Call(view, "cutMenuItem_Click", null, EventArgs.Empty);
+			view.SelectedPath = Path.Combine(folder, "sub", "b.txt");
+			Private.Call(view, "pasteMenuItem_Click", null, EventArgs.Empty);
+			Assert.False(File.Exists(Path.Combine(folder, "c.txt")));
+			Assert.Equal("c.txt", File.ReadAllText(Path.Combine(folder, "sub", "c.txt")));
+		}
+
+		private static Scintilla.ScintillaControl textBox(ScriptEditor editor)
+		{
+			return (Scintilla.ScintillaControl)Private.Get(editor, "syntaxHighlightingTextBox");
+		}
+
+		[Fact]
+		public void CommentAndUncommentWorkOnEverySelectedLine()
+		{
+			string file = Path.Combine(Private.TempFolder(), "A.cs");
+			File.WriteAllText(file, "a\n  b\n//c\nd\n");
+			ScriptEditor editor = new ScriptEditor();
+			editor.OnChange += delegate {};
+			editor.Filename = file;
+
+			textBox(editor).SetSel(0, 5);
+			editor.ExecuteVerb(ScriptEditor.CommentSelection);
+			Assert.Equal("//a\n//  b\n//c\nd\n", textBox(editor).Text);
+
+			textBox(editor).SetSel(0, 11);
+			editor.ExecuteVerb(ScriptEditor.UncommentSelection);
+			Assert.Equal("a\n  b\nc\nd\n", textBox(editor).Text);
+
+			editor.ExecuteVerb(EditorVerb.Undo);
+			Assert.Equal("//a\n//  b\n//c\nd\n", textBox(editor).Text);
+		}
+
+		[Fact]
+		public void TypingMarksTheScriptChangedAndTheTimerSavesIt()
+		{
+			string file = Path.Combine(Private.TempFolder(), "A.cs");
+			File.WriteAllText(file, "class A {}\n");
+			ScriptEditor editor = new ScriptEditor();
+			editor.Filename = file;
+			editor.Persist();
+			int changes = 0;
+			editor.OnChange += delegate { changes++; };
+
+			textBox(editor).SetSel(0, 0);
+			Private.Call(textBox(editor), "OnKeyPress", new KeyPressEventArgs('x'));
+			textBox(editor).ReplaceSel("x");
+
+			Assert.Equal(1, changes);
+			Assert.True((bool)Private.Get(editor, "hasUnpersistedChanges"));
+			Private.Call(editor, "persistTimer_Tick", null, EventArgs.Empty);
+			Assert.Equal("xclass A {}\n", File.ReadAllText(file));
+		}
+
+		[Fact]
+		public void AnImageStackFileGetsTheDesignerAndGridChangesAreSaved()
+		{
+			string file = Path.Combine(Private.TempFolder(), "clocknew.xml");
+			File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "clocknew.xml"), file);
+			ObjectEditor editor = new ObjectEditor();
+			PropertyGrid grid = new PropertyGrid();
+			editor.PropertyGrid = grid;
+			editor.Filename = file;
+
+			TabControl tabs = (TabControl)Private.Get(editor, "tabControl");
+			Assert.Equal("Designer", tabs.SelectedTab.Text);
+			Assert.NotNull(((ImageStackDesigner)Private.Get(editor, "designerControl")).Image);
+
+			((ImageStack)grid.SelectedObject).CanvasSize = new Size(320, 300);
+			Private.Call(editor, "propertyGrid_PropertyValueChanged", null, null);
+			Assert.Equal(new Size(320, 300), ((ImageStack)LaxSerialization.LaxDeserialize(file)).CanvasSize);
+		}
+	}
+}
