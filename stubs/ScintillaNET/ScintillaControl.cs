@@ -121,6 +121,16 @@ namespace Scintilla
 		#endregion
 
 		#region Selection and positions
+		/// <summary>
+		/// The whole text; the selection is cleared first, as Mono's text box selects wrongly
+		/// after its text is replaced under a selection.
+		/// </summary>
+		public override string Text
+		{
+			get { return base.Text; }
+			set { Select(0, 0); base.Text = value; }
+		}
+
 		public new int SelectionStart
 		{
 			get { return base.SelectionStart; }

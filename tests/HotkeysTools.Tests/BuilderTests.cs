@@ -199,6 +199,13 @@ namespace HotkeysTools.Tests
 
 			editor.ExecuteVerb(EditorVerb.Undo);
 			Assert.Equal("//a\n//  b\n//c\nd\n", textBox(editor).Text);
+
+			textBox(editor).SetSel(5, 12);
+			editor.ExecuteVerb(ScriptEditor.IncreaseLineIndent);
+			Assert.Equal("//a\n //  b\n //c\nd\n", textBox(editor).Text);
+			editor.ExecuteVerb(ScriptEditor.DecreaseLineIndent);
+			editor.ExecuteVerb(ScriptEditor.DecreaseLineIndent);
+			Assert.Equal("//a\n//  b\n//c\nd\n", textBox(editor).Text);
 		}
 
 		[Fact]

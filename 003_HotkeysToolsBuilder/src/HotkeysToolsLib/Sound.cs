@@ -18,7 +18,10 @@ namespace HotKeysLib
 		{
 			try
 			{
-				new SoundPlayer(filename).Play();
+				// Loading first reports a missing or broken file here, not on a pool thread.
+				SoundPlayer player = new SoundPlayer(filename);
+				player.Load();
+				player.Play();
 			}
 			catch(Exception ex)
 			{
