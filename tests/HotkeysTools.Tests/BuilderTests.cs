@@ -73,8 +73,9 @@ namespace HotkeysTools.Tests
 			string path = newTool("Console.WriteLine(\"Hello world!\")");
 
 			Assert.False(File.Exists(Path.Combine(path, "tool.dll")));
-			CompilerErrorLine error = new CompilerErrorLine(tasks[0]);
-			Assert.InRange(error.Line, 46, 47);
+			int line = ((System.CodeDom.Compiler.CompilerError)tasks[0].Tag).Line;
+			Assert.InRange(line, 46, 47);
+			Assert.Equal(line.ToString(), tasks[0].SubItems[3].Text);
 			Assert.Throws<InvalidOperationException>(() => host.InvokeAction("HelloWorldAction", ""));
 
 			File.WriteAllText(Path.Combine(path, "ToolInterface.cs"), File.ReadAllText(Path.Combine(path, "ToolInterface.cs")).Replace("Console.WriteLine(\"Hello world!\")", "Console.WriteLine(\"Hello world!\");"));
@@ -83,16 +84,6 @@ namespace HotkeysTools.Tests
 			Assert.Empty(tasks);
 			host.InvokeAction("HelloWorldAction", "");
 			Assert.Contains("Hello world!", output.ToString());
-		}
-
-		private class CompilerErrorLine
-		{
-			public int Line;
-			public CompilerErrorLine(ListViewItem item)
-			{
-				Line = ((System.CodeDom.Compiler.CompilerError)item.Tag).Line;
-				Assert.Equal(Line.ToString(), item.SubItems[3].Text);
-			}
 		}
 
 		[Fact]

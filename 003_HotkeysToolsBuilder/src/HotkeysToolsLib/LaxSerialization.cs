@@ -230,7 +230,6 @@ namespace HotKeysLib
 				return true;
 			TypeConverter converter = TypeDescriptor.GetConverter(type);
 			return converter.GetType() != typeof(TypeConverter) && !(converter is CollectionConverter)
-				&& !(converter is ExpandableObjectConverter && !type.IsValueType)
 				&& converter.CanConvertFrom(typeof(string)) && converter.CanConvertTo(typeof(string));
 		}
 
