@@ -1038,6 +1038,10 @@ namespace Hotkeys.Tools.Builder
 						syntaxHighlightingTextBox.SetLineIndentation(i, syntaxHighlightingTextBox.GetLineIndentation(i) - 1);
 				}
 			}
+
+			// A verb that changes the text marks the change as a typed character does.
+			if (verb != EditorVerb.Copy && verb != EditorVerb.SelectAll && verb != EditorVerb.FindAndReplace)
+				syntaxHighlightingTextBox_TextDeleted(syntaxHighlightingTextBox, 0, 0, 0);
 		}
 		#endregion 
 

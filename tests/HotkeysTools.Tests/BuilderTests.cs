@@ -78,12 +78,32 @@ namespace HotkeysTools.Tests
 			Assert.Equal(line.ToString(), tasks[0].SubItems[3].Text);
 			Assert.Throws<InvalidOperationException>(() => host.InvokeAction("HelloWorldAction", ""));
 
-			File.WriteAllText(Path.Combine(path, "ToolInterface.cs"), File.ReadAllText(Path.Combine(path, "ToolInterface.cs")).Replace("Console.WriteLine(\"Hello world!\")", "Console.WriteLine(\"Hello world!\");"));
-			Private.Call(form, "currentEditor_OnChange", null, EventArgs.Empty);
-			Assert.True((bool)typeof(ToolBuilderForm).GetProperty("doesCurrentToolBuild", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form, null));
+			edit(path, "Console.WriteLine(\"Hello world!\")", "Console.WriteLine(\"Hello world!\");");
+			Assert.True(builds);
 			Assert.Empty(tasks);
 			host.InvokeAction("HelloWorldAction", "");
 			Assert.Contains("Hello world!", output.ToString());
+
+			// With the last good tool.dll present, the slip keeps failing every action or build.
+			edit(path, "Console.WriteLine(\"Hello world!\");", "garbage");
+			Assert.False(builds);
+			Assert.NotEmpty(tasks);
+			Assert.False(builds);
+			Assert.NotEmpty(tasks);
+			edit(path, "garbage", "Console.WriteLine(\"Hello world!\");");
+			Assert.True(builds);
+			Assert.Empty(tasks);
+		}
+
+		private void edit(string path, string text, string replacement)
+		{
+			File.WriteAllText(Path.Combine(path, "ToolInterface.cs"), File.ReadAllText(Path.Combine(path, "ToolInterface.cs")).Replace(text, replacement));
+			Private.Call(form, "currentEditor_OnChange", null, EventArgs.Empty);
+		}
+
+		private bool builds
+		{
+			get { return (bool)typeof(ToolBuilderForm).GetProperty("doesCurrentToolBuild", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form, null); }
 		}
 
 		[Fact]
@@ -107,8 +127,8 @@ namespace HotkeysTools.Tests
 			settings.LastToolFilePath = file;
 			settings.LastTargetHotkeysExe = hotkeys;
 
-			ToolBarButton install = (ToolBarButton)Private.Get(form, "installToolInHotkeysToolBarButton");
-			Private.Call(form, "toolBar_ButtonClick", null, new ToolBarButtonClickEventArgs(install));
+			// Build > Install tool in Hotkeys does what the toolbar's install button does.
+			((MenuItem)Private.Get(form, "menuItem11")).PerformClick();
 
 			Assert.True(File.Exists(file));
 			Assert.Contains("Successfully created tool file", output.ToString());
@@ -179,10 +199,13 @@ namespace HotkeysTools.Tests
 			ScriptEditor editor = new ScriptEditor();
 			editor.OnChange += delegate {};
 			editor.Filename = file;
+			editor.Persist();
 
 			textBox(editor).SetSel(0, 5);
 			editor.ExecuteVerb(ScriptEditor.CommentSelection);
 			Assert.Equal("//a\n//  b\n//c\nd\n", textBox(editor).Text);
+			Private.Call(editor, "persistTimer_Tick", null, EventArgs.Empty);
+			Assert.Equal("//a\n//  b\n//c\nd\n", File.ReadAllText(file));
 
 			textBox(editor).SetSel(0, 11);
 			editor.ExecuteVerb(ScriptEditor.UncommentSelection);

@@ -3,6 +3,8 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Hotkeys.Tools;
+using Hotkeys.Tools.Builder;
+using Hotkeys.Tools.Builder.UI.Forms;
 using HotKeysLib;
 using Xunit;
 
@@ -10,6 +12,7 @@ namespace HotkeysTools.Tests
 {
 	public class ClockTests : IDisposable
 	{
+		private TextWriter console = Console.Out;
 		private ToolInterface tool = new ToolInterface();
 
 		public ClockTests()
@@ -132,6 +135,45 @@ namespace HotkeysTools.Tests
 			Assert.Equal(11, ((DateTime)Private.Get(clock, "alarmTime")).Hour);
 			mouse(clock, "OnMouseUp", 129, 73);
 			Assert.False((bool)Private.Get(clock, "gotAlarmArm"));
+		}
+
+		[Fact]
+		public void TheClockComesBackWithItsSavedAlarmAfterTheHostRestarts()
+		{
+			string source = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../001_Tools/src"));
+			string path = Path.Combine(Private.TempFolder(), "Clock");
+			foreach(string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+			{
+				string copy = path + file.Substring(source.Length);
+				Directory.CreateDirectory(Path.GetDirectoryName(copy));
+				File.Copy(file, copy);
+			}
+			ToolBuilderForm form = new ToolBuilderForm();
+			Console.SetOut(console);
+			Private.Call(form, "setCurrentTool", path);
+			ToolRemoteHost host = (ToolRemoteHost)Private.Get(form, "remoteToolHost");
+			File.Delete(Path.Combine(Globals.CurrentToolConfigPath, "config.xml"));
+
+			// Each Start loads tool.dll anew, so the clock's own types come from the last one.
+			for(int i = 0; i < 2; i++)
+			{
+				host.Start();
+				host.InvokeAction("ShowClock", "");
+				Form clock = (Form)Private.Get(Private.Get(host, "tool"), "clockForm");
+				if(i == 0)
+				{
+					Private.Call(clock, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 150, 238, 0));
+					clock.Location = new Point(60, 70);
+					Private.Call(clock, "OnKeyUp", new KeyEventArgs(Keys.Escape));
+				}
+				else
+				{
+					Assert.Equal(new Point(60, 70), clock.Location);
+					Assert.True((bool)Private.Get(clock, "alarmEnabled"));
+				}
+			}
+			host.Stop();
+			form.Dispose();
 		}
 
 		[Fact]

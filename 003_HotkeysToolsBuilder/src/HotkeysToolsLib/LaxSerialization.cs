@@ -194,15 +194,12 @@ namespace HotKeysLib
 		}
 
 		/// <summary>
-		/// Finds a type by its name and assembly among the loaded assemblies too, so types of a
+		/// Finds a type by its name and assembly among the loaded assemblies first, so types of a
 		/// tool loaded from its bytes are found; the last loaded assembly of a name wins.
 		/// </summary>
 		private static Type findType(string name)
 		{
-			Type type = Type.GetType(name);
-			if(type != null)
-				return type;
-
+			Type type;
 			int comma = name.IndexOf(',');
 			string fullName = name.Substring(0, comma).Trim();
 			string assemblyName = name.Substring(comma + 1).Trim();
@@ -216,6 +213,9 @@ namespace HotKeysLib
 						return type;
 				}
 			}
+			type = Type.GetType(name);
+			if(type != null)
+				return type;
 			throw new TypeLoadException("Unknown type " + name);
 		}
 		#endregion

@@ -570,11 +570,13 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			// 
 			this.menuItem10.Index = 0;
 			this.menuItem10.Text = "Create Tool File";
+			this.menuItem10.Click += new System.EventHandler(this.buildMenuItem_Click);
 			// 
 			// menuItem11
 			// 
 			this.menuItem11.Index = 1;
 			this.menuItem11.Text = "Install tool in Hotkeys";
+			this.menuItem11.Click += new System.EventHandler(this.buildMenuItem_Click);
 			// 
 			// menuItem4
 			// 
@@ -1070,8 +1072,8 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			get
 			{
 				// Persisting raises OnBeforePersist, which stops the host, and then OnPersist,
-				// which calls updateRemoteToolHost. The explicit call below then finds
-				// changeSinceLastCompile cleared and does not compile again.
+				// which calls updateRemoteToolHost. After a clean compile the explicit call below
+				// finds changeSinceLastCompile cleared and does not compile again.
 				if(currentEditor != null && currentEditor.HasUnpersistedChanges)
 					//the persistchanges fire individual OnPersist events that update the remote tool host,
 					//so this generally won't fire currentEditor_onpersist functions
@@ -1398,9 +1400,9 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 					remoteToolHost.Start();
 				}
 
-				// Cleared even when the compile produced errors. A later build without edits will
-				// not recompile and will report success.
-				changeSinceLastCompile = false;
+				// A compile with errors leaves the tool marked as changed, so the next action or
+				// build compiles again and the task list shows the errors again.
+				changeSinceLastCompile = cr != null && cr.Errors.HasErrors;
 
 				updateTaskList(cr);
 			}
@@ -1421,7 +1423,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 				return false;
 			}
 
-			return true;
+			return !changeSinceLastCompile;
 		}
 
 		private Hashtable verbImageIndexHashtable = new System.Collections.Hashtable();
@@ -1702,6 +1704,12 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 
 		}
 		
+		private void buildMenuItem_Click(object sender, System.EventArgs e)
+		{
+			// The Build menu's items do what the toolbar's build and install buttons do.
+			toolBar_ButtonClick(sender, new ToolBarButtonClickEventArgs(sender == menuItem10 ? buildToolFileToolBarButton : installToolInHotkeysToolBarButton));
+		}
+
 		private void toolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{
 			if(e.Button == newToolToolBarButton)
