@@ -1039,7 +1039,8 @@ namespace Hotkeys.Tools.Builder
 				}
 			}
 
-			// A verb that changes the text marks the change as a typed character does.
+			// A verb that changes the text marks the change as a typed character does; the
+			// TextDeleted handler does only that marking.
 			if (verb != EditorVerb.Copy && verb != EditorVerb.SelectAll && verb != EditorVerb.FindAndReplace)
 				syntaxHighlightingTextBox_TextDeleted(syntaxHighlightingTextBox, 0, 0, 0);
 		}

@@ -154,7 +154,8 @@ namespace HotkeysTools.Tests
 			ToolRemoteHost host = (ToolRemoteHost)Private.Get(form, "remoteToolHost");
 			File.Delete(Path.Combine(Globals.CurrentToolConfigPath, "config.xml"));
 
-			// Each Start loads tool.dll anew, so the clock's own types come from the last one.
+			// Each Start loads tool.dll anew, so the clock's own types come from the last one; the
+			// first assembly named tool (loaded here before any other tool's) is the stale one.
 			for(int i = 0; i < 2; i++)
 			{
 				host.Start();
