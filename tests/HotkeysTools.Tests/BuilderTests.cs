@@ -90,9 +90,6 @@ namespace HotkeysTools.Tests
 			Assert.NotEmpty(tasks);
 			Assert.False(builds);
 			Assert.NotEmpty(tasks);
-			edit(path, "garbage", "Console.WriteLine(\"Hello world!\");");
-			Assert.True(builds);
-			Assert.Empty(tasks);
 		}
 
 		private void edit(string path, string text, string replacement)

@@ -155,24 +155,20 @@ namespace HotkeysTools.Tests
 			File.Delete(Path.Combine(Globals.CurrentToolConfigPath, "config.xml"));
 
 			// Each Start loads tool.dll anew, so the clock's own types come from the last one; the
-			// first assembly named tool (loaded here before any other tool's) is the stale one.
-			for(int i = 0; i < 2; i++)
-			{
-				host.Start();
-				host.InvokeAction("ShowClock", "");
-				Form clock = (Form)Private.Get(Private.Get(host, "tool"), "clockForm");
-				if(i == 0)
-				{
-					Private.Call(clock, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 150, 238, 0));
-					clock.Location = new Point(60, 70);
-					Private.Call(clock, "OnKeyUp", new KeyEventArgs(Keys.Escape));
-				}
-				else
-				{
-					Assert.Equal(new Point(60, 70), clock.Location);
-					Assert.True((bool)Private.Get(clock, "alarmEnabled"));
-				}
-			}
+			// first assembly named tool (ClockTestsFirst runs this before any other tool loads) is
+			// the stale one.
+			host.Start();
+			host.InvokeAction("ShowClock", "");
+			Form clock = (Form)Private.Get(Private.Get(host, "tool"), "clockForm");
+			Private.Call(clock, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 150, 238, 0));
+			clock.Location = new Point(60, 70);
+			Private.Call(clock, "OnKeyUp", new KeyEventArgs(Keys.Escape));
+
+			host.Start();
+			host.InvokeAction("ShowClock", "");
+			clock = (Form)Private.Get(Private.Get(host, "tool"), "clockForm");
+			Assert.Equal(new Point(60, 70), clock.Location);
+			Assert.True((bool)Private.Get(clock, "alarmEnabled"));
 			host.Stop();
 			form.Dispose();
 		}

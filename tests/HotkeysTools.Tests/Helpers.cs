@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Xunit;
+using Xunit.Abstractions;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("HotkeysTools.Tests.ClockTestsFirst", "HotkeysTools.Tests")]
 
 namespace HotkeysTools.Tests
 {
@@ -43,6 +47,18 @@ namespace HotkeysTools.Tests
 			string path = Path.Combine(Path.GetTempPath(), "hktest-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(path);
 			return path;
+		}
+	}
+
+	/// <summary>
+	/// Runs the clock tests first: one of them needs the clock's tool.dll to be the first assembly
+	/// named tool in the process, before any other test compiles and loads a tool.
+	/// </summary>
+	public class ClockTestsFirst : ITestCollectionOrderer
+	{
+		public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+		{
+			return testCollections.OrderBy(c => c.DisplayName.EndsWith(".ClockTests") ? 0 : 1);
 		}
 	}
 }
