@@ -111,7 +111,8 @@ internal class VolumeForm : ImageStackForm
 				// the knob's middle.
 				graphics.TranslateTransform(128, 128);
 				graphics.RotateTransform(angleFromVolume());
-				graphics.FillRectangle(getLedBrush(!volume.Mute), new Rectangle(-6, -113, 10, 25));
+				using (SolidBrush brush = getLedBrush(!volume.Mute))
+					graphics.FillRectangle(brush, new Rectangle(-6, -113, 10, 25));
 				element.Image = bitmap;
 				graphics.Dispose();
 			}
@@ -162,7 +163,8 @@ internal class VolumeForm : ImageStackForm
 				Bitmap bitmap = new Bitmap(30, 20);
 				Graphics graphics = Graphics.FromImage(bitmap);
 				initializeGraphics(graphics);
-				graphics.FillRectangle(getLedBrush(volume.Mute), new Rectangle(0, 0, 25, 11));
+				using (SolidBrush brush = getLedBrush(volume.Mute))
+					graphics.FillRectangle(brush, new Rectangle(0, 0, 25, 11));
 				element.Image = bitmap;
 				graphics.Dispose();
 			}

@@ -85,7 +85,7 @@ namespace Hotkeys.Tools.Builder
 		/// <summary>
 		/// Triggers the event.
 		/// </summary>
-		public override void Write(object value) { ConsoleWriteEvent(value.ToString()); }
+		public override void Write(object value) { ConsoleWriteEvent(System.Convert.ToString(value)); }
 		/// <summary>
 		/// Triggers the event.
 		/// </summary>
@@ -105,7 +105,7 @@ namespace Hotkeys.Tools.Builder
 		/// <summary>
 		/// Triggers the event.
 		/// </summary>
-		public override void Write(string value) { ConsoleWriteEvent(value.ToString()); }
+		public override void Write(string value) { ConsoleWriteEvent(value); }
 		/// <summary>
 		/// Triggers the event.
 		/// </summary>
@@ -157,7 +157,7 @@ namespace Hotkeys.Tools.Builder
 		/// <summary>
 		/// Triggers the event.
 		/// </summary>
-		public override void WriteLine(object value) { ConsoleWriteLineEvent(value.ToString()); }
+		public override void WriteLine(object value) { ConsoleWriteLineEvent(System.Convert.ToString(value)); }
 		/// <summary>
 		/// Triggers the event.
 		/// </summary>
@@ -177,7 +177,7 @@ namespace Hotkeys.Tools.Builder
 		/// <summary>
 		/// Triggers the event.
 		/// </summary>
-		public override void WriteLine(string value) { ConsoleWriteLineEvent(value.ToString()); }
+		public override void WriteLine(string value) { ConsoleWriteLineEvent(value); }
 		/// <summary>
 		/// Triggers the event.
 		/// </summary>

@@ -74,6 +74,7 @@ namespace Hotkeys.Tools.Builder
 				{
 					components.Dispose();
 				}
+				fileSystemWatcher.Dispose();
 			}
 			base.Dispose(disposing);
 		}
@@ -405,8 +406,10 @@ namespace Hotkeys.Tools.Builder
 
 		private void fileSystemWatcher_Renamed(object sender, System.IO.RenamedEventArgs e)
 		{
+			// An item renamed again or deleted before this event is handled is renamed in the tree
+			// still; the events that follow take it from there.
 			if ((ignoreEventsForFiles.Contains(e.FullPath)) || 
-				((File.GetAttributes(e.FullPath) & FileAttributes.Hidden)==FileAttributes.Hidden))
+				((File.Exists(e.FullPath) || Directory.Exists(e.FullPath)) && (File.GetAttributes(e.FullPath) & FileAttributes.Hidden)==FileAttributes.Hidden))
 				return;
 			Console.WriteLine(e.ChangeType.ToString() + ", " + e.Name + ": " + e.FullPath);
 			renameTreeViewItem(e.OldFullPath, e.FullPath);
@@ -505,10 +508,12 @@ namespace Hotkeys.Tools.Builder
 		#region Public Methods
 		/// <summary>
 		/// Copies the folder recursively, overwriting files already at the destination and merging
-		/// into folders that already exist.
+		/// into folders that already exist. A folder is not copied into itself.
 		/// </summary>
 		public static void CopyDirectory(string sourcePath, string destinationPath)
 		{
+			if ((System.IO.Path.GetFullPath(destinationPath) + System.IO.Path.DirectorySeparatorChar).StartsWith(System.IO.Path.GetFullPath(sourcePath) + System.IO.Path.DirectorySeparatorChar))
+				throw new IOException("The destination folder is inside the source folder.");
 			// For efficiency and speed we have limited the checking here--
 			// refer to the MS Source Suite sample for more thorough checking.
 			// Create the destination directory if required
@@ -569,7 +574,7 @@ namespace Hotkeys.Tools.Builder
 
 			// Listing a folder can throw IOException while it is being changed, so it is retried
 			// up to 20 times with 100 ms between tries (about 2 seconds in all). If every try
-			// fails the arrays stay null.
+			// fails, or the folder may not be read, the arrays stay null.
 			for(int retries=0, maxRetries=20; retries<maxRetries; retries++)
 			{
 				try
@@ -586,14 +591,16 @@ namespace Hotkeys.Tools.Builder
 					System.Threading.Thread.Sleep(100);
 					continue;
 				}
+				catch (UnauthorizedAccessException)
+				{
+				}
 
 				break;
 			}
 
 			// Existence is checked again here because the folder may be removed during the
-			// retries. A folder that fails every retry but still exists would reach the loop below
-			// with null arrays.
-			if (Directory.Exists(path))
+			// retries. A folder that could not be listed adds nothing.
+			if (Directory.Exists(path) && childDirectories != null && childFiles != null)
 			{
 				foreach (string childDirectory in childDirectories)
 				{
@@ -639,8 +646,8 @@ namespace Hotkeys.Tools.Builder
 			{
 				string extension = System.IO.Path.GetExtension(path);
 				// Icons are cached by extension, so the first file of each extension sets the icon
-				// for all of them. Index 0 is kept for folders.
-				if (!extensionIconIndexTable.ContainsKey(extension))
+				// for all of them; a link has its own. Index 0 is kept for folders.
+				if (!extensionIconIndexTable.ContainsKey(extension) || path.EndsWith(".lnk"))
 				{
 					Icon systemIcon=null;
 
@@ -666,7 +673,7 @@ namespace Hotkeys.Tools.Builder
 
 					// Add the icon and index to our lookup table so that we don't have to get 
 					// it for the next file of the same type
-					extensionIconIndexTable.Add(extension, imageIndex);
+					extensionIconIndexTable[extension] = imageIndex;
 					return imageIndex;
 				}
 				else
@@ -727,10 +734,9 @@ namespace Hotkeys.Tools.Builder
 			TreeNode nodeToDelete = getNodeWithPath(path, treeView.Nodes);
 			if (nodeToDelete!=null)
 			{
-				// A root node has a null Parent, so deleting the watched root itself would throw
-				// here.
-				TreeNode parentNode = nodeToDelete.Parent;
-				parentNode.Nodes.Remove(nodeToDelete);
+				// Removes the node from its parent, or from the tree when the watched root itself
+				// is deleted.
+				nodeToDelete.Remove();
 				treeView.Update();
 			}
 		}
@@ -742,6 +748,12 @@ namespace Hotkeys.Tools.Builder
 			{
 				nodeToRename.Tag = newPath;
 				nodeToRename.Text = System.IO.Path.GetFileName(newPath);
+				// A renamed folder's nodes are built again, so they hold the new paths.
+				if (Directory.Exists(newPath))
+				{
+					nodeToRename.Nodes.Clear();
+					addPathToTreeNode(newPath, nodeToRename, true);
+				}
 			
 				int imageIndex = getImageIndexForFileName(newPath);
 				nodeToRename.ImageIndex  = imageIndex;

@@ -50,6 +50,12 @@ namespace Hotkeys.Tools.Builder
 			}
 			if (designerTab!=null) designerTab.Dispose();
 			if (designerControl!=null) ((Control)designerControl).Dispose();
+			if (propertyGrid!=null)
+			{
+				// The grid is shared with other editors and outlives this one.
+				propertyGrid.SelectedObjectsChanged-=new EventHandler(propertyGrid_SelectedObjectsChanged);
+				propertyGrid.PropertyValueChanged-=new PropertyValueChangedEventHandler(propertyGrid_PropertyValueChanged);
+			}
 			if (fileObject!=null)
 			{
 				if (propertyGrid!=null)

@@ -105,7 +105,7 @@ namespace Hotkeys.Tools.Builder
 				string settingsPath = Path.Combine(toolpath, "Settings.xml");
 				// A missing or unreadable file is expected to come back as null from
 				// LaxDeserialize, and then defaults are used.
-				ProjectSettings tmpSettings = (ProjectSettings)HotKeysLib.LaxSerialization.LaxDeserialize(settingsPath);
+				ProjectSettings tmpSettings = HotKeysLib.LaxSerialization.LaxDeserialize(settingsPath) as ProjectSettings;
 				// The exact type check rejects subclasses and other serialized types, so only a
 				// plain ProjectSettings is accepted.
 				if(tmpSettings != null && tmpSettings.GetType() == typeof(ProjectSettings))

@@ -514,8 +514,11 @@ namespace Hotkeys.Tools.Builder
 					}
 					catch (System.Exception exp)
 					{
-						// Any failure while reading or applying settings is only logged. The
-						// editor keeps whatever text was set before the exception, possibly none.
+						// Any failure while reading or applying settings is logged. A file that
+						// could not be opened is not bound to the editor, so no save can
+						// overwrite it with the empty editor's text.
+						if (srSourceFile == null)
+							scriptFilename = "";
 						System.Console.WriteLine("The script editor failed to open the request file because: {0}", exp.Message);
 					}
 					finally
@@ -622,9 +625,13 @@ namespace Hotkeys.Tools.Builder
 				}
 				catch (System.IO.IOException e)
 				{
-					// Only IOException is caught here. Exceptions from the event handlers, from
-					// access rights or from settings serialization pass to the caller, such as the
-					// timer tick or the Validated handler.
+					// Only IOException and a refused access are caught here. Exceptions from the
+					// event handlers or from settings serialization pass to the caller, such as
+					// the timer tick or the Validated handler.
+					System.Console.WriteLine("Unable to auto write source file {0}, beacuse {1}", scriptFilename, e.Message);
+				}
+				catch (System.UnauthorizedAccessException e)
+				{
 					System.Console.WriteLine("Unable to auto write source file {0}, beacuse {1}", scriptFilename, e.Message);
 				}
 				finally 
@@ -1017,9 +1024,8 @@ namespace Hotkeys.Tools.Builder
 				// We need to indent all the selected lines one level.
 				for (i=firstLine; i<=lastLine; i++)
 				{
-					// Adds one column, not one tab stop; with TabWidth 8, eight calls move a line
-					// by one tab's width.
-					syntaxHighlightingTextBox.SetLineIndentation(i, syntaxHighlightingTextBox.GetLineIndentation(i) + 1);
+					// One level is one tab's width: the control's Indent is 0, which means TabWidth.
+					syntaxHighlightingTextBox.SetLineIndentation(i, syntaxHighlightingTextBox.GetLineIndentation(i) + syntaxHighlightingTextBox.TabWidth);
 				}
 			}
 			else if (verb == DecreaseLineIndent)
@@ -1035,7 +1041,7 @@ namespace Hotkeys.Tools.Builder
 				{
 					// Don't outdent unless there is indentation to remove
 					if (syntaxHighlightingTextBox.GetLineIndentation(i) > 0)
-						syntaxHighlightingTextBox.SetLineIndentation(i, syntaxHighlightingTextBox.GetLineIndentation(i) - 1);
+						syntaxHighlightingTextBox.SetLineIndentation(i, System.Math.Max(0, syntaxHighlightingTextBox.GetLineIndentation(i) - syntaxHighlightingTextBox.TabWidth));
 				}
 			}
 

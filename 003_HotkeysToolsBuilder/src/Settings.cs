@@ -103,7 +103,7 @@ namespace Hotkeys.Tools.Builder
 		{
 			if(settings == null)
 			{
-				Settings tmpSettings = (Settings)HotKeysLib.LaxSerialization.LaxDeserialize(settingsFilename);
+				Settings tmpSettings = HotKeysLib.LaxSerialization.LaxDeserialize(settingsFilename) as Settings;
 				// Only an instance of exactly this type is accepted; anything else leaves the
 				// defaults in place.
 				if(tmpSettings != null && tmpSettings.GetType() == typeof(Settings))

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -84,12 +85,29 @@ namespace HotkeysTools.Tests
 			host.InvokeAction("HelloWorldAction", "");
 			Assert.Contains("Hello world!", output.ToString());
 
+			// A compile over the last tool.dll, and its warning stays listed until the next one.
+			edit(path, "Console.WriteLine(\"Hello world!\");", "{ int unused; Console.WriteLine(\"Hello again!\"); }");
+			Assert.True(builds);
+			Assert.True(builds);
+			Assert.True(((System.CodeDom.Compiler.CompilerError)((ListViewItem)Assert.Single(tasks)).Tag).IsWarning);
+			host.InvokeAction("HelloWorldAction", "");
+			Assert.Contains("Hello again!", output.ToString());
+
 			// With the last good tool.dll present, the slip keeps failing every action or build.
-			edit(path, "Console.WriteLine(\"Hello world!\");", "garbage");
+			edit(path, "{ int unused; Console.WriteLine(\"Hello again!\"); }", "garbage");
 			Assert.False(builds);
 			Assert.NotEmpty(tasks);
 			Assert.False(builds);
 			Assert.NotEmpty(tasks);
+			Assert.Throws<InvalidOperationException>(() => host.InvokeAction("HelloWorldAction", ""));
+
+			// Selecting the error opens its file at its line.
+			line = ((System.CodeDom.Compiler.CompilerError)tasks[0].Tag).Line;
+			IntPtr handle = ((ListView)Private.Get(form, "tasksListView")).Handle;
+			tasks[0].Selected = true;
+			Scintilla.ScintillaControl text = (Scintilla.ScintillaControl)Private.Get(Private.Get(form, "currentEditor"), "syntaxHighlightingTextBox");
+			Assert.Equal(Path.Combine(path, "ToolInterface.cs"), ((IEditor)Private.Get(form, "currentEditor")).Filename);
+			Assert.Equal(line - 1, text.LineFromPosition(text.SelectionStart));
 		}
 
 		private void edit(string path, string text, string replacement)
@@ -132,6 +150,24 @@ namespace HotkeysTools.Tests
 			for(int i = 0; i < 100 && !File.Exists(installed); i++)
 				Thread.Sleep(100);
 			Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(installed));
+		}
+
+		[Fact]
+		public void AFolderWithoutAToolIsRefusedAndAnotherToolGetsAFreshEditor()
+		{
+			string path = newTool(null);
+			string script = Path.Combine(path, "ToolInterface.cs");
+			Private.Call(form, "openFileInEditor", script, typeof(ScriptEditor), true);
+			Private.Call(form, "openFileInEditor", Path.Combine(path, Globals.ToolDescriptionFileName), typeof(ObjectEditor), true);
+			Private.Call(form, "openFileInEditor", script, typeof(ScriptEditor), true);
+
+			Assert.Equal("Not a tool folder", Private.CloseMessageBox(() => Private.Call(form, "setCurrentTool", Private.TempFolder())));
+			Assert.Equal(path, ((FolderView)Private.Get(form, "folderView")).Path);
+			Assert.Equal(script, ((IEditor)Private.Get(form, "currentEditor")).Filename);
+
+			string next = newTool(null);
+			Private.Call(form, "openFileInEditor", Path.Combine(next, "ToolInterface.cs"), typeof(ScriptEditor), true);
+			Assert.False(((Control)Private.Get(form, "currentEditor")).IsDisposed);
 		}
 
 		[Fact]
@@ -181,6 +217,53 @@ namespace HotkeysTools.Tests
 			Private.Call(view, "pasteMenuItem_Click", null, EventArgs.Empty);
 			Assert.False(File.Exists(Path.Combine(folder, "c.txt")));
 			Assert.Equal("c.txt", File.ReadAllText(Path.Combine(folder, "sub", "c.txt")));
+
+			// A folder pasted into itself is refused.
+			TreeView tree = (TreeView)Private.Get(view, "treeView");
+			tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "sub");
+			Private.Call(view, "copyMenuItem_Click", null, EventArgs.Empty);
+			Assert.Equal("Paste failure", Private.CloseMessageBox(() => Private.Call(view, "pasteMenuItem_Click", null, EventArgs.Empty)));
+			Assert.False(Directory.Exists(Path.Combine(folder, "sub", "sub")));
+		}
+
+		[Fact]
+		public void FolderViewFollowsItemsRenamedOnDisk()
+		{
+			string folder = Private.TempFolder();
+			Directory.CreateDirectory(Path.Combine(folder, "sub"));
+			File.WriteAllText(Path.Combine(folder, "sub", "b.txt"), "b");
+			File.WriteAllText(Path.Combine(folder, "a.txt"), "a");
+			FolderView view = new FolderView();
+			view.Path = folder;
+
+			Directory.Move(Path.Combine(folder, "sub"), Path.Combine(folder, "new"));
+			Private.Call(view, "fileSystemWatcher_Renamed", null, new RenamedEventArgs(WatcherChangeTypes.Renamed, folder, "new", "sub"));
+			view.SelectedPath = Path.Combine(folder, "new", "b.txt");
+			Assert.Equal(Path.Combine(folder, "new", "b.txt"), view.SelectedPath);
+
+			// An item renamed and deleted before the event is handled.
+			File.Move(Path.Combine(folder, "a.txt"), Path.Combine(folder, "x.txt"));
+			File.Delete(Path.Combine(folder, "x.txt"));
+			Private.Call(view, "fileSystemWatcher_Renamed", null, new RenamedEventArgs(WatcherChangeTypes.Renamed, folder, "x.txt", "a.txt"));
+		}
+
+		[Fact]
+		public void TheOutputTabShowsEveryConsoleWrite()
+		{
+			TextWriter console = Console.Out;
+			ConsoleView view = new ConsoleView();
+			try
+			{
+				Console.Write((string)null);
+				Console.WriteLine((string)null);
+				Console.WriteLine((object)null);
+				Console.WriteLine("Done");
+			}
+			finally
+			{
+				Console.SetOut(console);
+			}
+			Assert.Equal("\n\nDone\n", ((TextBox)Private.Get(view, "outputTextBox")).Text.Replace("\r", ""));
 		}
 
 		private static Scintilla.ScintillaControl textBox(ScriptEditor editor)
@@ -213,7 +296,7 @@ namespace HotkeysTools.Tests
 
 			textBox(editor).SetSel(5, 12);
 			editor.ExecuteVerb(ScriptEditor.IncreaseLineIndent);
-			Assert.Equal("//a\n //  b\n //c\nd\n", textBox(editor).Text);
+			Assert.Equal("//a\n\t//  b\n\t//c\nd\n", textBox(editor).Text);
 			editor.ExecuteVerb(ScriptEditor.DecreaseLineIndent);
 			editor.ExecuteVerb(ScriptEditor.DecreaseLineIndent);
 			Assert.Equal("//a\n//  b\n//c\nd\n", textBox(editor).Text);

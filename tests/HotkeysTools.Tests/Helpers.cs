@@ -42,6 +42,28 @@ namespace HotkeysTools.Tests
 			throw new MissingFieldException(name);
 		}
 
+		/// <summary>
+		/// Runs the action and closes the message box it shows; gives that box's caption.
+		/// </summary>
+		public static string CloseMessageBox(Action action)
+		{
+			string caption = null;
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach(System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList())
+				{
+					caption = form.Text;
+					form.Close();
+				}
+			};
+			timer.Start();
+			try { action(); }
+			finally { timer.Dispose(); }
+			return caption;
+		}
+
 		public static string TempFolder()
 		{
 			string path = Path.Combine(Path.GetTempPath(), "hktest-" + Guid.NewGuid().ToString("N"));

@@ -1104,11 +1104,9 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 
 		private static void createDefaultScript(string path)
 		{
-			StreamReader sr = new StreamReader(System.Reflection.Assembly.GetAssembly(typeof(ToolBuilderForm)).GetManifestResourceStream("HotkeysToolBuilder.Template.ToolInterface.cs"));
-
-			StreamWriter sw = new StreamWriter(path,false);
-			sw.Write(sr.ReadToEnd());
-			sw.Close();
+			using(StreamReader sr = new StreamReader(System.Reflection.Assembly.GetAssembly(typeof(ToolBuilderForm)).GetManifestResourceStream("HotkeysToolBuilder.Template.ToolInterface.cs")))
+			using(StreamWriter sw = new StreamWriter(path,false))
+				sw.Write(sr.ReadToEnd());
 		}
 
 		/// <summary>
@@ -1118,6 +1116,13 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 		/// </summary>
 		private void setCurrentTool(string path)
 		{
+			// A folder without a tool description is refused, and the current tool stays open.
+			if(Tool.OpenTool(path) == null)
+			{
+				MessageBox.Show(this,path + " holds no " + Globals.ToolDescriptionFileName + ".","Not a tool folder",System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Information);
+				return;
+			}
+
 			if(folderView.Path != "")
 				saveProjectSettings();
 			
@@ -1127,9 +1132,9 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 					currentEditor.Persist();
 
 				// The panel is cleared before disposal so the disposed control is no longer
-				// parented. The editor still stays in cachedControls if it was cached, and Dispose
-				// disposes it again on close.
+				// parented, and the editor leaves cachedControls so it is not used again.
 				panel.Controls.Clear();
+				cachedControls.Remove(currentEditor.GetType());
 				
 				((Control)currentEditor).Dispose();
 
@@ -1177,16 +1182,15 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			ICodeCompiler cc = csc.CreateCompiler();
 			string[] referencedAssemblies = getReferencedAssemblies();
 			// The output is written as tool.dll inside the tool folder itself.
-			// getReferencedAssemblies scans that folder for *.dll, so once built, tool.dll is also
-			// passed as a reference on the next compile.
+			// getReferencedAssemblies scans that folder for *.dll and leaves tool.dll out.
 			CompilerParameters cp = new CompilerParameters(referencedAssemblies,Path.Combine(folderView.Path,"tool.dll"),false);
 			cp.GenerateExecutable = false;
 			
 			//setup sources
 			string[] toolSources = getToolSources();
 
-			// Sources are passed as text rather than file paths, so compiler errors carry no real
-			// source file name.
+			// Sources are passed as text rather than file paths; each starts with a #line that
+			// names its file, so compiler errors carry the real source file name.
 			CompilerResults cr = cc.CompileAssemblyFromSourceBatch(cp,toolSources);
 			return cr;
 		}
@@ -1208,8 +1212,9 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			sources.Add(typeof(HotKey).Assembly.Location);
 
 			// Every .dll anywhere under the tool folder, including subfolders, becomes a
-			// reference.
+			// reference, but for the tool.dll that the compile writes.
 			findFilesOfType(folderView.Path,sources,"*.dll");
+			sources.Remove(Path.Combine(folderView.Path,"tool.dll"));
 
 			string[] ss = new String[sources.Count];
 			sources.CopyTo(ss);
@@ -1227,7 +1232,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			for(int i = 0; i < sources.Count; i++)
 			{
 				StreamReader sr = new StreamReader((string)sources[i]);
-				arr[i] = sr.ReadToEnd();
+				arr[i] = "#line 1 \"" + sources[i] + "\"" + Environment.NewLine + sr.ReadToEnd();
 				sr.Close();
 			}
 
@@ -1384,27 +1389,30 @@ namespace Hotkeys.Tools.Builder.UI.Forms
                     remoteToolHost.Stop();
 				}
 
-				// Skipped when nothing changed, so cr stays null and updateTaskList leaves the
-				// task list empty instead of repeating old errors.
+				// Skipped when nothing changed, so cr stays null and the task list keeps the
+				// results of the last compile.
 				if(changeSinceLastCompile) //otherwise stop fails
 					cr = compileTool();
-
-				// A host that already exists is restarted here. A new one is created only when
-				// there was none, so Start is called exactly once per path below.
-				if(remoteToolHost != null)
-					remoteToolHost.Start();
-
-				if(remoteToolHost == null)
-				{
-					remoteToolHost = new ToolRemoteHost(folderView.Path);
-					remoteToolHost.Start();
-				}
 
 				// A compile with errors leaves the tool marked as changed, so the next action or
 				// build compiles again and the task list shows the errors again.
 				changeSinceLastCompile = cr != null && cr.Errors.HasErrors;
 
-				updateTaskList(cr);
+				// A host that already exists is restarted here. A new one is created only when
+				// there was none, so Start is called at most once per path below; after a
+				// compile with errors no tool is started.
+				if(remoteToolHost != null && !changeSinceLastCompile)
+					remoteToolHost.Start();
+
+				if(remoteToolHost == null)
+				{
+					remoteToolHost = new ToolRemoteHost(folderView.Path);
+					if(!changeSinceLastCompile)
+						remoteToolHost.Start();
+				}
+
+				if(cr != null)
+					updateTaskList(cr);
 			}
 			catch(Exception ex)
 			{
@@ -1605,10 +1613,10 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 
 						string[] rsplit = restOfLine.Split(":".ToCharArray());
 					
-						// filename stays empty, so the File column of every stack row is blank.
+						// The script's path after "/script/" is taken in the tool folder.
 						// stackTraceListView_SelectedIndexChanged reads that column as the file to
 						// open.
-						string filename = "";
+						string filename = Path.Combine(folderView.Path,rsplit[0]);
 						// rsplit[1] is the part after the first colon, so "A.cs:line 12" gives
 						// "12". A path after "/script/" that itself holds a colon would shift this
 						// index.
@@ -1872,9 +1880,13 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 					CompilerError ceVar = (CompilerError)tasksListView.SelectedItems[0].Tag;
 					propertyGrid.SelectedObject = ceVar;
 
-					// Assumes an editor is open. The selection covers a single column at the error
-					// position.
-					currentEditor.SelectText(ceVar.Line,ceVar.Column,ceVar.Column + 1);
+					// The erroneous file is opened first; an error of no source file selects
+					// nothing. The selection covers a single column at the error position.
+					if(File.Exists(ceVar.FileName))
+					{
+						openFileInEditor(ceVar.FileName,typeof(ScriptEditor),false);
+						currentEditor.SelectText(ceVar.Line,ceVar.Column,ceVar.Column + 1);
+					}
 				}
 			}
 		}
@@ -1972,6 +1984,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 
 					StreamReader sr = new StreamReader(System.Reflection.Assembly.GetAssembly(typeof(ToolBuilderForm)).GetManifestResourceStream("HotkeysToolBuilder.Template.Name.cs"));
 					string s = sr.ReadToEnd();
+					sr.Close();
 					s = s.Replace("<Name>",dialog.Input);
 					sw = new StreamWriter(path,false);
 					sw.Write(s);
