@@ -508,7 +508,8 @@ namespace Hotkeys.Tools.Builder
 		#region Public Methods
 		/// <summary>
 		/// Copies the folder recursively, overwriting files already at the destination and merging
-		/// into folders that already exist. A folder is not copied into itself.
+		/// into folders that already exist.
+		/// A folder is not copied into itself.
 		/// </summary>
 		public static void CopyDirectory(string sourcePath, string destinationPath)
 		{
@@ -646,7 +647,8 @@ namespace Hotkeys.Tools.Builder
 			{
 				string extension = System.IO.Path.GetExtension(path);
 				// Icons are cached by extension, so the first file of each extension sets the icon
-				// for all of them; a link has its own. Index 0 is kept for folders.
+				// for all of them. Index 0 is kept for folders.
+				// A link has an icon of its own.
 				if (!extensionIconIndexTable.ContainsKey(extension) || path.EndsWith(".lnk"))
 				{
 					Icon systemIcon=null;
