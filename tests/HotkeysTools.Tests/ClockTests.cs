@@ -140,7 +140,7 @@ namespace HotkeysTools.Tests
 		[Fact]
 		public void TheClockComesBackWithItsSavedAlarmAfterTheHostRestarts()
 		{
-			string source = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../001_Tools/src"));
+			string source = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../Tools/src"));
 			string path = Path.Combine(Private.TempFolder(), "Clock");
 			foreach(string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
 			{
