@@ -8,8 +8,9 @@ using HotKeysLib;
 namespace Hotkeys.Tools
 {
     /// <summary>
-    /// A clock window with an alarm, drawn from an ImageStack. The drawing is in menu.cs; this half
-    /// builds the window, restores the saved alarm and position, and handles the pointer.
+    /// A clock window with an alarm, drawn from an ImageStack. The drawing is in
+    /// ClockForm.Drawing.cs; this half builds the window, restores the saved alarm and position,
+    /// and handles the pointer.
     /// </summary>
     public partial class ClockForm
     {
