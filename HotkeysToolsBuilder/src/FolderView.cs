@@ -658,16 +658,14 @@ namespace Hotkeys.Tools.Builder
 					// then we need to get the associated icon file.
 					if (path.EndsWith(".lnk"))
 					{
-						HotKeysLib.ShellLink sl = new HotKeysLib.ShellLink(path);
-						systemIcon = sl.SmallIcon;
+						systemIcon = new HotKeysLib.ShellLink(path).SmallIcon;
 					}
 					//---------------------------------------------------------
 					// Icon is not a link file so just get the icon from
 					// the Shell just carry on
 					else
 					{
-						HotKeysLib.FileIcon iCat = new HotKeysLib.FileIcon(path);
-						systemIcon = iCat.ShellIcon;
+						systemIcon = new HotKeysLib.FileIcon(path).ShellIcon;
 					}
 					// Add the icon to the system Image List
 					systemImageList.Images.Add(systemIcon);

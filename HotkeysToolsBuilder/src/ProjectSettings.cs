@@ -110,7 +110,7 @@ namespace Hotkeys.Tools.Builder
 				// plain ProjectSettings is accepted.
 				if(tmpSettings != null && tmpSettings.GetType() == typeof(ProjectSettings))
 				{
-					settings = (ProjectSettings)tmpSettings;
+					settings = tmpSettings;
 				}
 			}
 			// Reached both when the file was missing and when it held the wrong type, so callers

@@ -108,7 +108,7 @@ namespace Hotkeys.Tools.Builder
 				// defaults in place.
 				if(tmpSettings != null && tmpSettings.GetType() == typeof(Settings))
 				{
-					settings = (Settings)tmpSettings;
+					settings = tmpSettings;
 				}
 			}
 			if(settings == null)

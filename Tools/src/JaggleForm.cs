@@ -66,10 +66,10 @@ public class JaggleForm : Form
         this.alwaysAskCheckBox.TabIndex = 4;
         this.alwaysAskCheckBox.Text = "Always ask this question";
         this.languageComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-        this.languageComboBox.Items.AddRange(new object[2]
+        this.languageComboBox.Items.AddRange(new object[]
         {
-      (object) "English",
-      (object) "Nederlands"
+            "English",
+            "Nederlands"
         });
         this.languageComboBox.Location = new Point(152, 24);
         this.languageComboBox.Name = "languageComboBox";
@@ -87,16 +87,16 @@ public class JaggleForm : Form
         this.cancelButton.Name = "cancelButton";
         this.cancelButton.TabIndex = 2;
         this.cancelButton.Text = "Cancel";
-        this.AcceptButton = (IButtonControl)this.okButton;
+        this.AcceptButton = this.okButton;
         this.AutoScaleBaseSize = new Size(5, 14);
-        this.CancelButton = (IButtonControl)this.cancelButton;
+        this.CancelButton = this.cancelButton;
         this.ClientSize = new Size(370, 144);
-        this.Controls.Add((Control)this.cancelButton);
-        this.Controls.Add((Control)this.okButton);
-        this.Controls.Add((Control)this.languageComboBox);
-        this.Controls.Add((Control)this.alwaysAskCheckBox);
-        this.Controls.Add((Control)this.label);
-        this.Font = new Font("Tahoma", 8.25f, FontStyle.Regular, GraphicsUnit.Point, (byte)0);
+        this.Controls.Add(this.cancelButton);
+        this.Controls.Add(this.okButton);
+        this.Controls.Add(this.languageComboBox);
+        this.Controls.Add(this.alwaysAskCheckBox);
+        this.Controls.Add(this.label);
+        this.Font = new Font("Tahoma", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
         this.FormBorderStyle = FormBorderStyle.FixedDialog;
         this.MaximizeBox = false;
         this.MinimizeBox = false;

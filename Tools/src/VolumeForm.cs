@@ -61,7 +61,7 @@ internal class VolumeForm : ImageStackForm
 			}
 			else
 			{
-				volume.Level += System.Convert.ToInt32(delta);
+				volume.Level += delta;
 			}
 		}
 	}
@@ -78,7 +78,7 @@ internal class VolumeForm : ImageStackForm
 			}
 			else
 			{
-				volume.Level -= System.Convert.ToInt32(delta);
+				volume.Level -= delta;
 			}
 		}
 	}
@@ -127,7 +127,7 @@ internal class VolumeForm : ImageStackForm
 			// The knob sweeps 270 degrees. 65535 / 270 truncates to 242 level units per degree, so
 			// level 0 maps to -135 degrees.
 			float stepSize = 65535 / 270;
-			angle = (float)volume.Level / stepSize - 135;
+			angle = volume.Level / stepSize - 135;
 		}
 		return angle;
 	}
@@ -241,7 +241,7 @@ internal class VolumeForm : ImageStackForm
 				{
 					level = 65535;
 				}
-				volume.Level = System.Convert.ToInt32(level);
+				volume.Level = level;
 				// Store the current angle so the next move measures only the change since this
 				// one.
 				previousAngle = getPointerAngle(e);

@@ -1162,7 +1162,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			}
 
 			ToolDescription td = Tool.OpenTool(path).Description;
-			this.Text = Tool.OpenTool(path).Description.Name + " - altator hotkeys tool builder";
+			this.Text = td.Name + " - altator hotkeys tool builder";
 			folderView.Path = path;
 			loadProjectSettings(path);
 
@@ -1191,8 +1191,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 
 			// Sources are passed as text rather than file paths; each starts with a #line that
 			// names its file, so compiler errors carry the real source file name.
-			CompilerResults cr = cc.CompileAssemblyFromSourceBatch(cp,toolSources);
-			return cr;
+			return cc.CompileAssemblyFromSourceBatch(cp,toolSources);
 		}
 
 		private string[] getReferencedAssemblies()
@@ -1678,11 +1677,11 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 				return;
 
 			
-			string so = Path.GetExtension(filename).ToLower();
-			if(so == ".cs")
+			string extension = Path.GetExtension(filename).ToLower();
+			if(extension == ".cs")
 				openFileInEditor(filename,typeof(ScriptEditor),true);
 			
-			if(so == ".xml")
+			if(extension == ".xml")
 				openFileInEditor(filename,typeof(ObjectEditor),true);
 		}
 
@@ -1877,15 +1876,14 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 				CompilerError ce = (CompilerError)tasksListView.SelectedItems[0].Tag;
 				if(ce != null)
 				{
-					CompilerError ceVar = (CompilerError)tasksListView.SelectedItems[0].Tag;
-					propertyGrid.SelectedObject = ceVar;
+					propertyGrid.SelectedObject = ce;
 
 					// The erroneous file is opened first; an error of no source file selects
 					// nothing. The selection covers a single column at the error position.
-					if(File.Exists(ceVar.FileName))
+					if(File.Exists(ce.FileName))
 					{
-						openFileInEditor(ceVar.FileName,typeof(ScriptEditor),false);
-						currentEditor.SelectText(ceVar.Line,ceVar.Column,ceVar.Column + 1);
+						openFileInEditor(ce.FileName,typeof(ScriptEditor),false);
+						currentEditor.SelectText(ce.Line,ce.Column,ce.Column + 1);
 					}
 				}
 			}
