@@ -46,6 +46,13 @@ namespace Hotkeys.Tools.Builder
 			remove { ConsoleWriteLineEvent -= value; }
 		}
 
+		// Every Write overload raises ConsoleWriteEvent directly without a null check, so
+		// writing before any listener subscribes throws NullReferenceException; nothing is
+		// stored in the underlying StringWriter buffer either.
+		// Likewise every WriteLine overload raises ConsoleWriteLineEvent, passing the text
+		// without a newline, and the parameterless WriteLine passes an empty string; listeners
+		// add the line break themselves.
+
 		/// <summary>
 		/// Triggers the event.
 		/// </summary>

@@ -41,16 +41,8 @@ namespace Hotkeys.Tools.Builder
 		/// <param name="description"></param>
 		public EditorVerb(string name, string displayName, string description)
 		{
-			// Every Write overload raises ConsoleWriteEvent directly without a null check, so
-			// writing before any listener subscribes throws NullReferenceException; nothing is
-			// stored in the underlying StringWriter buffer either.
 			this.name = name;
-			// Likewise every WriteLine overload raises ConsoleWriteLineEvent, passing the text
-			// without a newline, and the parameterless WriteLine passes an empty string; listeners
-			// add the line break themselves.
 			this.displayName = displayName;
-			// Write(object), Write(string) and their WriteLine forms call ToString on the
-			// argument, so a null value throws instead of writing nothing.
 			this.description = description;
 		}
 

@@ -15,7 +15,7 @@ namespace HotkeysToolsLib
 
 
 		/// <summary>
-		/// Get the path to the global ationalication data path. This find the place where
+		/// Get the path to the global application data path. This find the place where
 		/// global (shared) user data is stored.
 		/// </summary>
 		/// <returns></returns>
