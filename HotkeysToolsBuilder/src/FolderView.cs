@@ -26,7 +26,7 @@ namespace Hotkeys.Tools.Builder
 		private System.Windows.Forms.MenuItem cutMenuItem;
 		private System.Windows.Forms.MenuItem pasteMenuItem;
 		private System.Windows.Forms.MenuItem menuItem1;
-		private System.Windows.Forms.MenuItem menuItem2;
+		private System.Windows.Forms.MenuItem propertiesMenuItem;
 		#endregion
 		#region Event delegates
 
@@ -95,7 +95,7 @@ namespace Hotkeys.Tools.Builder
 			this.pasteMenuItem = new System.Windows.Forms.MenuItem();
 			this.deleteMenuItem = new System.Windows.Forms.MenuItem();
 			this.menuItem1 = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
+			this.propertiesMenuItem = new System.Windows.Forms.MenuItem();
 			this.systemImageList = new System.Windows.Forms.ImageList(this.components);
 			this.fileSystemWatcher = new System.IO.FileSystemWatcher();
 			((System.ComponentModel.ISupportInitialize)(this.fileSystemWatcher)).BeginInit();
@@ -126,7 +126,7 @@ namespace Hotkeys.Tools.Builder
 																						this.pasteMenuItem,
 																						this.deleteMenuItem,
 																						this.menuItem1,
-																						this.menuItem2});
+																						this.propertiesMenuItem});
 			// 
 			// cutMenuItem
 			// 
@@ -157,10 +157,10 @@ namespace Hotkeys.Tools.Builder
 			this.menuItem1.Index = 4;
 			this.menuItem1.Text = "-";
 			// 
-			// menuItem2
+			// propertiesMenuItem
 			// 
-			this.menuItem2.Index = 5;
-			this.menuItem2.Text = "P&roperties";
+			this.propertiesMenuItem.Index = 5;
+			this.propertiesMenuItem.Text = "P&roperties";
 			// 
 			// systemImageList
 			// 

@@ -143,7 +143,7 @@ namespace HotkeysTools.Tests
 			settings.LastTargetHotkeysExe = hotkeys;
 
 			// Build > Install tool in Hotkeys does what the toolbar's install button does.
-			((MenuItem)Private.Get(form, "menuItem11")).PerformClick();
+			((MenuItem)Private.Get(form, "installToolInHotkeysMenuItem")).PerformClick();
 
 			Assert.True(File.Exists(file));
 			Assert.Contains("Successfully created tool file", output.ToString());

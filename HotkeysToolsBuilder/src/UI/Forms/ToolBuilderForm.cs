@@ -60,16 +60,16 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 
 		private IEditor currentEditor = null;
 		private Hashtable editorButtonsHashtable = new Hashtable();
-		private MenuItem menuItem2;
-		private MenuItem menuItem3;
-		private MenuItem menuItem4;
+		private MenuItem debugMenuItem;
+		private MenuItem buildMenuItem;
+		private MenuItem helpMenuItem;
 		private MenuItem menuItem6;
 		private MenuItem menuItem8;
-		private MenuItem menuItem10;
-		private MenuItem menuItem11;
-		private MenuItem menuItem12;
+		private MenuItem createToolFileMenuItem;
+		private MenuItem installToolInHotkeysMenuItem;
+		private MenuItem showHelpMenuItem;
 		private MenuItem menuItem13;
-		private MenuItem menuItem14;
+		private MenuItem aboutMenuItem;
 		private MenuItem closeMenuItem;
 		private Hashtable cachedControls = new Hashtable();
 		private FolderView folderView;
@@ -95,7 +95,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 		private MenuItem menuItem17;
 		private MenuItem folderViewAddExistingFileMenuItem;
 		private MenuItem folderViewAddExistingFolderMenuItem;
-		private MenuItem menuItem5;
+		private MenuItem propertiesMenuItem;
 		private MenuItem menuItem7;
 		private MenuItem editMenuItem;
 		private MenuItem undoMenuItem;
@@ -120,7 +120,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 		private MenuItem menuItem15;
 		private MenuItem addDefaultScriptMenuItem;
 		private MenuItem menuItem18;
-		private MenuItem menuItem21;
+		private MenuItem folderViewAddDefaultScriptMenuItem;
 
 		public ToolBuilderForm()
 		{
@@ -194,7 +194,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			this.menuItem15 = new System.Windows.Forms.MenuItem();
 			this.addDefaultScriptMenuItem = new System.Windows.Forms.MenuItem();
 			this.menuItem20 = new System.Windows.Forms.MenuItem();
-			this.menuItem5 = new System.Windows.Forms.MenuItem();
+			this.propertiesMenuItem = new System.Windows.Forms.MenuItem();
 			this.menuItem7 = new System.Windows.Forms.MenuItem();
 			this.closeMenuItem = new System.Windows.Forms.MenuItem();
 			this.editMenuItem = new System.Windows.Forms.MenuItem();
@@ -214,14 +214,14 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			this.currentProjectSettingsMenuItem = new System.Windows.Forms.MenuItem();
 			this.syntaxColoringEditorMenuItem = new System.Windows.Forms.MenuItem();
 			this.EnvironmentSettingsMenuItem = new System.Windows.Forms.MenuItem();
-			this.menuItem2 = new System.Windows.Forms.MenuItem();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
-			this.menuItem10 = new System.Windows.Forms.MenuItem();
-			this.menuItem11 = new System.Windows.Forms.MenuItem();
-			this.menuItem4 = new System.Windows.Forms.MenuItem();
-			this.menuItem12 = new System.Windows.Forms.MenuItem();
+			this.debugMenuItem = new System.Windows.Forms.MenuItem();
+			this.buildMenuItem = new System.Windows.Forms.MenuItem();
+			this.createToolFileMenuItem = new System.Windows.Forms.MenuItem();
+			this.installToolInHotkeysMenuItem = new System.Windows.Forms.MenuItem();
+			this.helpMenuItem = new System.Windows.Forms.MenuItem();
+			this.showHelpMenuItem = new System.Windows.Forms.MenuItem();
 			this.menuItem13 = new System.Windows.Forms.MenuItem();
-			this.menuItem14 = new System.Windows.Forms.MenuItem();
+			this.aboutMenuItem = new System.Windows.Forms.MenuItem();
 			this.folderViewAddMenuItem = new System.Windows.Forms.MenuItem();
 			this.folderViewAddNewObjectMenuItem = new System.Windows.Forms.MenuItem();
 			this.folderViewAddNewClassMenuItem = new System.Windows.Forms.MenuItem();
@@ -232,7 +232,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			this.folderViewAddExistingFileMenuItem = new System.Windows.Forms.MenuItem();
 			this.folderViewAddExistingFolderMenuItem = new System.Windows.Forms.MenuItem();
 			this.menuItem18 = new System.Windows.Forms.MenuItem();
-			this.menuItem21 = new System.Windows.Forms.MenuItem();
+			this.folderViewAddDefaultScriptMenuItem = new System.Windows.Forms.MenuItem();
 			this.toolBar = new System.Windows.Forms.ToolBar();
 			this.newToolToolBarButton = new System.Windows.Forms.ToolBarButton();
 			this.openToolToolBarButton = new System.Windows.Forms.ToolBarButton();
@@ -297,9 +297,9 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			this.mainMenu.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					 this.fileMenuItem,
 																					 this.editMenuItem,
-																					 this.menuItem2,
-																					 this.menuItem3,
-																					 this.menuItem4,
+																					 this.debugMenuItem,
+																					 this.buildMenuItem,
+																					 this.helpMenuItem,
 																					 this.folderViewAddMenuItem});
 			// 
 			// fileMenuItem
@@ -311,7 +311,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 																						 this.menuItem6,
 																						 this.addMenuItem,
 																						 this.menuItem20,
-																						 this.menuItem5,
+																						 this.propertiesMenuItem,
 																						 this.menuItem7,
 																						 this.closeMenuItem});
 			this.fileMenuItem.Text = "&File";
@@ -413,10 +413,10 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			this.menuItem20.Index = 4;
 			this.menuItem20.Text = "-";
 			// 
-			// menuItem5
+			// propertiesMenuItem
 			// 
-			this.menuItem5.Index = 5;
-			this.menuItem5.Text = "P&roperties";
+			this.propertiesMenuItem.Index = 5;
+			this.propertiesMenuItem.Text = "P&roperties";
 			// 
 			// menuItem7
 			// 
@@ -553,54 +553,54 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			this.EnvironmentSettingsMenuItem.Text = "Environment";
 			this.EnvironmentSettingsMenuItem.Click += new System.EventHandler(this.EnvironmentSettingsMenuItem_Click);
 			// 
-			// menuItem2
+			// debugMenuItem
 			// 
-			this.menuItem2.Index = 2;
-			this.menuItem2.Text = "&Debug";
+			this.debugMenuItem.Index = 2;
+			this.debugMenuItem.Text = "&Debug";
 			// 
-			// menuItem3
+			// buildMenuItem
 			// 
-			this.menuItem3.Index = 3;
-			this.menuItem3.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																					  this.menuItem10,
-																					  this.menuItem11});
-			this.menuItem3.Text = "&Build";
+			this.buildMenuItem.Index = 3;
+			this.buildMenuItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+																					  this.createToolFileMenuItem,
+																					  this.installToolInHotkeysMenuItem});
+			this.buildMenuItem.Text = "&Build";
 			// 
-			// menuItem10
+			// createToolFileMenuItem
 			// 
-			this.menuItem10.Index = 0;
-			this.menuItem10.Text = "Create Tool File";
-			this.menuItem10.Click += new System.EventHandler(this.buildMenuItem_Click);
+			this.createToolFileMenuItem.Index = 0;
+			this.createToolFileMenuItem.Text = "Create Tool File";
+			this.createToolFileMenuItem.Click += new System.EventHandler(this.createOrInstallToolMenuItem_Click);
 			// 
-			// menuItem11
+			// installToolInHotkeysMenuItem
 			// 
-			this.menuItem11.Index = 1;
-			this.menuItem11.Text = "Install tool in Hotkeys";
-			this.menuItem11.Click += new System.EventHandler(this.buildMenuItem_Click);
+			this.installToolInHotkeysMenuItem.Index = 1;
+			this.installToolInHotkeysMenuItem.Text = "Install tool in Hotkeys";
+			this.installToolInHotkeysMenuItem.Click += new System.EventHandler(this.createOrInstallToolMenuItem_Click);
 			// 
-			// menuItem4
+			// helpMenuItem
 			// 
-			this.menuItem4.Index = 4;
-			this.menuItem4.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-																					  this.menuItem12,
+			this.helpMenuItem.Index = 4;
+			this.helpMenuItem.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+																					  this.showHelpMenuItem,
 																					  this.menuItem13,
-																					  this.menuItem14});
-			this.menuItem4.Text = "&Help";
+																					  this.aboutMenuItem});
+			this.helpMenuItem.Text = "&Help";
 			// 
-			// menuItem12
+			// showHelpMenuItem
 			// 
-			this.menuItem12.Index = 0;
-			this.menuItem12.Text = "&Help";
+			this.showHelpMenuItem.Index = 0;
+			this.showHelpMenuItem.Text = "&Help";
 			// 
 			// menuItem13
 			// 
 			this.menuItem13.Index = 1;
 			this.menuItem13.Text = "-";
 			// 
-			// menuItem14
+			// aboutMenuItem
 			// 
-			this.menuItem14.Index = 2;
-			this.menuItem14.Text = "&About";
+			this.aboutMenuItem.Index = 2;
+			this.aboutMenuItem.Text = "&About";
 			// 
 			// folderViewAddMenuItem
 			// 
@@ -615,7 +615,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 																								  this.folderViewAddExistingFileMenuItem,
 																								  this.folderViewAddExistingFolderMenuItem,
 																								  this.menuItem18,
-																								  this.menuItem21});
+																								  this.folderViewAddDefaultScriptMenuItem});
 			this.folderViewAddMenuItem.Text = "&Add";
 			// 
 			// folderViewAddNewObjectMenuItem
@@ -669,11 +669,11 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			this.menuItem18.Index = 8;
 			this.menuItem18.Text = "-";
 			// 
-			// menuItem21
+			// folderViewAddDefaultScriptMenuItem
 			// 
-			this.menuItem21.Index = 9;
-			this.menuItem21.Text = "&Default Script";
-			this.menuItem21.Click += new System.EventHandler(this.addDefaultScriptMenuItem_Click);
+			this.folderViewAddDefaultScriptMenuItem.Index = 9;
+			this.folderViewAddDefaultScriptMenuItem.Text = "&Default Script";
+			this.folderViewAddDefaultScriptMenuItem.Click += new System.EventHandler(this.addDefaultScriptMenuItem_Click);
 			// 
 			// toolBar
 			// 
@@ -1711,10 +1711,10 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 
 		}
 		
-		private void buildMenuItem_Click(object sender, System.EventArgs e)
+		private void createOrInstallToolMenuItem_Click(object sender, System.EventArgs e)
 		{
 			// The Build menu's items do what the toolbar's build and install buttons do.
-			toolBar_ButtonClick(sender, new ToolBarButtonClickEventArgs(sender == menuItem10 ? buildToolFileToolBarButton : installToolInHotkeysToolBarButton));
+			toolBar_ButtonClick(sender, new ToolBarButtonClickEventArgs(sender == createToolFileMenuItem ? buildToolFileToolBarButton : installToolInHotkeysToolBarButton));
 		}
 
 		private void toolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
