@@ -84,7 +84,7 @@ namespace Hotkeys.Tools.Builder
 
 		#endregion
 
-		private static string toolpath = "";
+		private static string currentToolPath = "";
 		private static ProjectSettings settings = null;
 		/// <summary>
 		/// Get the settings of the given tool path.
@@ -94,15 +94,15 @@ namespace Hotkeys.Tools.Builder
 			// One cached instance is kept per process, keyed by the last tool path; asking for a
 			// different path drops the cache, so PersistSettings afterwards writes only the newest
 			// path's settings.
-			if(toolpath != toolPath)
+			if(currentToolPath != toolPath)
 			{
-				toolpath = toolPath;
+				currentToolPath = toolPath;
 				settings = null;
 			}
 
 			if(settings == null)
 			{
-				string settingsPath = Path.Combine(toolpath, "Settings.xml");
+				string settingsPath = Path.Combine(currentToolPath, "Settings.xml");
 				// A missing or unreadable file is expected to come back as null from
 				// LaxDeserialize, and then defaults are used.
 				ProjectSettings tmpSettings = HotKeysLib.LaxSerialization.LaxDeserialize(settingsPath) as ProjectSettings;
@@ -126,9 +126,9 @@ namespace Hotkeys.Tools.Builder
 		{
 			// Works only after GetSettings(string) has set a path; the empty string marks that no
 			// tool has been chosen yet.
-			if(toolpath != "")
+			if(currentToolPath != "")
 			{
-				return GetSettings(toolpath);
+				return GetSettings(currentToolPath);
 			}
 			throw new Exception("No valid path for the tool had been specified.");
 		}
@@ -145,7 +145,7 @@ namespace Hotkeys.Tools.Builder
 			{
 				// Saves to the tool path cached by the last GetSettings(string) call, not to any
 				// path passed in here.
-				HotKeysLib.LaxSerialization.LaxSerialize(settings, Path.Combine(toolpath, "Settings.xml"), true);
+				HotKeysLib.LaxSerialization.LaxSerialize(settings, Path.Combine(currentToolPath, "Settings.xml"), true);
 			}
 		}
 	}

@@ -1196,7 +1196,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 
 		private string[] getReferencedAssemblies()
 		{
-			System.Collections.ArrayList sources = new System.Collections.ArrayList();
+			System.Collections.ArrayList references = new System.Collections.ArrayList();
 
 			//read the tooldescription file of the current tool and add any specified gac references
 			ToolDescription td = (ToolDescription)LaxSerialization.LaxDeserialize(Path.Combine(folderView.Path,Globals.ToolDescriptionFileName));
@@ -1204,19 +1204,19 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			{
 				// GAC references are passed by simple file name only, so the compiler has to
 				// resolve them from its own search paths.
-				sources.Add(an.Name + ".dll");
+				references.Add(an.Name + ".dll");
 			}
 
 			//add references
-			sources.Add(typeof(HotKey).Assembly.Location);
+			references.Add(typeof(HotKey).Assembly.Location);
 
 			// Every .dll anywhere under the tool folder, including subfolders, becomes a
 			// reference, but for the tool.dll that the compile writes.
-			findFilesOfType(folderView.Path,sources,"*.dll");
-			sources.Remove(Path.Combine(folderView.Path,"tool.dll"));
+			findFilesOfType(folderView.Path,references,"*.dll");
+			references.Remove(Path.Combine(folderView.Path,"tool.dll"));
 
-			string[] ss = new String[sources.Count];
-			sources.CopyTo(ss);
+			string[] ss = new String[references.Count];
+			references.CopyTo(ss);
 			return ss;
 		}
 

@@ -58,9 +58,9 @@ namespace Hotkeys.Tools
             {
                 string currentFolder = System.AppDomain.CurrentDomain.BaseDirectory;
                 // The layer layout is read from clocknew.xml next to the host executable.
-                string toolPath = Path.Combine(currentFolder, "clocknew.xml");
+                string layoutPath = Path.Combine(currentFolder, "clocknew.xml");
 
-                ImageStack stack = (ImageStack)HotKeysLib.LaxSerialization.LaxDeserialize(toolPath);
+                ImageStack stack = (ImageStack)HotKeysLib.LaxSerialization.LaxDeserialize(layoutPath);
 
                 clockForm = new ClockForm(stack);
 
