@@ -26,7 +26,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 		private System.Windows.Forms.ToolBarButton openToolToolBarButton;
 		private System.Windows.Forms.StatusBar statusBar;
 		private System.Windows.Forms.Splitter splitter1;
-		private System.Windows.Forms.TabControl tabControl2;
+		private System.Windows.Forms.TabControl propertiesTabControl;
 		private System.Windows.Forms.Splitter splitter2;
 		private System.Windows.Forms.TabControl tabControl;
 		private System.Windows.Forms.TabPage tasksTabPage;
@@ -249,7 +249,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			this.imageList = new System.Windows.Forms.ImageList(this.components);
 			this.propertyGrid = new System.Windows.Forms.PropertyGrid();
 			this.leftPanel = new System.Windows.Forms.Panel();
-			this.tabControl2 = new System.Windows.Forms.TabControl();
+			this.propertiesTabControl = new System.Windows.Forms.TabControl();
 			this.descriptionTabPage = new System.Windows.Forms.TabPage();
 			this.splitter1 = new System.Windows.Forms.Splitter();
 			this.filesTabControl = new System.Windows.Forms.TabControl();
@@ -275,7 +275,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			this.panel = new System.Windows.Forms.Panel();
 			this.menuItem16 = new System.Windows.Forms.MenuItem();
 			this.leftPanel.SuspendLayout();
-			this.tabControl2.SuspendLayout();
+			this.propertiesTabControl.SuspendLayout();
 			this.descriptionTabPage.SuspendLayout();
 			this.filesTabControl.SuspendLayout();
 			this.filesTabPage.SuspendLayout();
@@ -789,7 +789,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			// 
 			// leftPanel
 			// 
-			this.leftPanel.Controls.Add(this.tabControl2);
+			this.leftPanel.Controls.Add(this.propertiesTabControl);
 			this.leftPanel.Controls.Add(this.splitter1);
 			this.leftPanel.Controls.Add(this.filesTabControl);
 			this.leftPanel.Dock = System.Windows.Forms.DockStyle.Left;
@@ -798,17 +798,17 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			this.leftPanel.Size = new System.Drawing.Size(258, 519);
 			this.leftPanel.TabIndex = 7;
 			// 
-			// tabControl2
+			// propertiesTabControl
 			// 
-			this.tabControl2.Alignment = System.Windows.Forms.TabAlignment.Bottom;
-			this.tabControl2.Controls.Add(this.descriptionTabPage);
-			this.tabControl2.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.tabControl2.ImageList = this.imageList;
-			this.tabControl2.Location = new System.Drawing.Point(0, 221);
-			this.tabControl2.Name = "tabControl2";
-			this.tabControl2.SelectedIndex = 0;
-			this.tabControl2.Size = new System.Drawing.Size(258, 298);
-			this.tabControl2.TabIndex = 2;
+			this.propertiesTabControl.Alignment = System.Windows.Forms.TabAlignment.Bottom;
+			this.propertiesTabControl.Controls.Add(this.descriptionTabPage);
+			this.propertiesTabControl.Dock = System.Windows.Forms.DockStyle.Fill;
+			this.propertiesTabControl.ImageList = this.imageList;
+			this.propertiesTabControl.Location = new System.Drawing.Point(0, 221);
+			this.propertiesTabControl.Name = "propertiesTabControl";
+			this.propertiesTabControl.SelectedIndex = 0;
+			this.propertiesTabControl.Size = new System.Drawing.Size(258, 298);
+			this.propertiesTabControl.TabIndex = 2;
 			// 
 			// descriptionTabPage
 			// 
@@ -1045,7 +1045,7 @@ namespace Hotkeys.Tools.Builder.UI.Forms
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.ToolBuilderForm_Closing);
 			this.Load += new System.EventHandler(this.ToolBuilderForm_Load);
 			this.leftPanel.ResumeLayout(false);
-			this.tabControl2.ResumeLayout(false);
+			this.propertiesTabControl.ResumeLayout(false);
 			this.descriptionTabPage.ResumeLayout(false);
 			this.filesTabControl.ResumeLayout(false);
 			this.filesTabPage.ResumeLayout(false);
