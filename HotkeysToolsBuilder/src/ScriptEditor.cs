@@ -149,6 +149,11 @@ namespace Hotkeys.Tools.Builder
 		private bool hasUnpersistedChanges = false;
 
 		/// <summary>
+		/// Flag identifying whether the script file was on disk when it was last loaded or saved.
+		/// </summary>
+		private bool fileOnDisk = false;
+
+		/// <summary>
 		/// The property grid attached to this editor.
 		/// </summary>
 		private System.Windows.Forms.PropertyGrid propertyGrid = null;
@@ -489,6 +494,7 @@ namespace Hotkeys.Tools.Builder
 			set
 			{
 				scriptFilename = value;
+				fileOnDisk = false;
 				// The old content is cleared even when the new file does not exist. That leaves an
 				// empty editor bound to the name, and the first save after an edit creates the
 				// file.
@@ -505,6 +511,7 @@ namespace Hotkeys.Tools.Builder
 						// Open the source file.
 						srSourceFile = new System.IO.StreamReader(scriptFilename);
 						syntaxHighlightingTextBox.Text = srSourceFile.ReadToEnd();
+						fileOnDisk = true;
 						//
 						// Load file settings, if any and apply them.
 						openFileSettings();
@@ -589,8 +596,9 @@ namespace Hotkeys.Tools.Builder
 		public void Persist()
 		{
 			// Saving is skipped when there is no filename or nothing changed, so edits made with
-			// an empty filename stay flagged.
-			if (scriptFilename != "" && hasUnpersistedChanges)
+			// an empty filename stay flagged. A file deleted since it was loaded or saved is not
+			// written back.
+			if (scriptFilename != "" && hasUnpersistedChanges && (!fileOnDisk || System.IO.File.Exists(scriptFilename)))
 			{
 				System.IO.StreamWriter srOutput = null;
 
@@ -609,6 +617,7 @@ namespace Hotkeys.Tools.Builder
 					// second Close in finally then does nothing; it only matters when Write
 					// throws.
 					srOutput.Close();
+					fileOnDisk = true;
 					// The flag is cleared before the settings file is written, so a failure in
 					// persistFileSettings leaves the text saved and the flag false.
 					hasUnpersistedChanges = false;

@@ -122,6 +122,20 @@ namespace HotkeysTools.Tests
 		}
 
 		[Fact]
+		public void AScriptDeletedFromTheFolderTreeStaysDeleted()
+		{
+			string path = newTool(null);
+			string script = Path.Combine(path, "ToolInterface.cs");
+			FolderView folders = (FolderView)Private.Get(form, "folderView");
+			folders.SelectedPath = script;
+
+			Private.CloseMessageBox(() => Private.Call(folders, "deleteMenuItem_Click", null, EventArgs.Empty), DialogResult.Yes);
+			folders.SelectedPath = Path.Combine(path, Globals.ToolDescriptionFileName);
+			Assert.False(File.Exists(script));
+			Assert.False(File.Exists(script + ".Settings.xml"));
+		}
+
+		[Fact]
 		public void AnActionThatThrowsReachesTheCallerWithItsException()
 		{
 			newTool("throw new InvalidOperationException(\"Hello failed\");");

@@ -43,9 +43,9 @@ namespace HotkeysTools.Tests
 		}
 
 		/// <summary>
-		/// Runs the action and closes the message box it shows; gives that box's caption.
+		/// Runs the action and closes the message box it shows with the answer; gives that box's caption.
 		/// </summary>
-		public static string CloseMessageBox(Action action)
+		public static string CloseMessageBox(Action action, System.Windows.Forms.DialogResult answer = System.Windows.Forms.DialogResult.OK)
 		{
 			string caption = null;
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
@@ -55,7 +55,7 @@ namespace HotkeysTools.Tests
 				foreach(System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList())
 				{
 					caption = form.Text;
-					form.Close();
+					form.DialogResult = answer;
 				}
 			};
 			timer.Start();
