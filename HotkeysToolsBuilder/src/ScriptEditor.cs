@@ -596,8 +596,8 @@ namespace Hotkeys.Tools.Builder
 		public void Persist()
 		{
 			// Saving is skipped when there is no filename or nothing changed, so edits made with
-			// an empty filename stay flagged. A file deleted since it was loaded or saved is not
-			// written back.
+			// an empty filename stay flagged.
+			// A file deleted since it was loaded or saved is not written back.
 			if (scriptFilename != "" && hasUnpersistedChanges && (!fileOnDisk || System.IO.File.Exists(scriptFilename)))
 			{
 				System.IO.StreamWriter srOutput = null;
